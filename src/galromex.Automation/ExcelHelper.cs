@@ -226,7 +226,7 @@ namespace galromex.Automation
 
                 ReleaseCOM(sheets);
 
-                book.Close(Microsoft.Office.Core.MsoTriState.msoFalse, Missing.Value, Missing.Value);
+                book?.Close(Microsoft.Office.Core.MsoTriState.msoFalse, Missing.Value, Missing.Value);
 
                 ReleaseCOM(book);
 

@@ -43,10 +43,26 @@ namespace Microsoft.Office.Interop.Excel
 
         public bool DisplayAlerts { get; set; }
 
-        public Workbooks Workbooks { get; } = new Workbooks();
+        private readonly Workbooks workbooks = new Workbooks();
+        private bool quit;
+
+        // Once Excel has quit, its objects can no longer be reached.
+        public Workbooks Workbooks
+        {
+            get
+            {
+                if (quit)
+                {
+                    throw new InvalidOperationException("Excel has quit.");
+                }
+
+                return workbooks;
+            }
+        }
 
         public void Quit()
         {
+            quit = true;
         }
     }
 

@@ -61,6 +61,11 @@ namespace galromex.Automation.Tests
             Assert.False(excel.SelectSheet(1));
             Assert.False(excel.SelectSheet("Missing"));
             Assert.False(excel.RenameSheet("Missing", "Other"));
+
+            ExcelHelper unopened = new ExcelHelper();
+            Assert.True(unopened.Start());
+            unopened.Quit();
+            Assert.False(unopened.CreateEmpty());
         }
     }
 }
