@@ -107,7 +107,7 @@ namespace Microsoft.Office.Interop.Excel
 
         public void SaveAs(object file_name, object file_format, object password, object write_passwd, params object[] options)
         {
-            Write((string)file_name, file_format + "\t" + (write_passwd as string));
+            Write((string)file_name, file_format + "\t" + write_passwd);
         }
 
         public void ExportAsFixedFormat(XlFixedFormatType type, object file_name, params object[] options)
